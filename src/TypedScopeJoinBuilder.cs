@@ -166,4 +166,130 @@ namespace DynamORM.Builders
         public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, TRight> OnRaw(string condition)
         { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
     }
+
+    /// <summary>Join-options builder for a scope entity with 7 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 8 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 9 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 10 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 11 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 12 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 13 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<T13>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<T13>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 14 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<T13>, DynamORM.TypedSql.TypedTableContext<T14>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<T13>, DynamORM.TypedSql.TypedTableContext<T14>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
+
+    /// <summary>Join-options builder for a scope entity with 15 params.</summary>
+    public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, TRight>>
+    {
+        internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<T13>, DynamORM.TypedSql.TypedTableContext<T14>, DynamORM.TypedSql.TypedTableContext<T15>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
+        internal string? OnRawCondition { get; private set; }
+
+        /// <summary>SQL-callback ON predicate.</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, TRight> OnSql(Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<T7>, DynamORM.TypedSql.TypedTableContext<T8>, DynamORM.TypedSql.TypedTableContext<T9>, DynamORM.TypedSql.TypedTableContext<T10>, DynamORM.TypedSql.TypedTableContext<T11>, DynamORM.TypedSql.TypedTableContext<T12>, DynamORM.TypedSql.TypedTableContext<T13>, DynamORM.TypedSql.TypedTableContext<T14>, DynamORM.TypedSql.TypedTableContext<T15>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate> predicate)
+        { if (predicate == null) throw new ArgumentNullException(nameof(predicate)); OnSqlPredicate = predicate; OnRawCondition = null; return this; }
+        /// <summary>Raw ON condition (escape hatch).</summary>
+        public TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, TRight> OnRaw(string condition)
+        { if (string.IsNullOrEmpty(condition)) throw new ArgumentNullException(nameof(condition)); OnRawCondition = condition.Trim(); OnSqlPredicate = null; return this; }
+    }
 }
