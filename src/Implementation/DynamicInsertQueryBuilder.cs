@@ -37,7 +37,7 @@ namespace DynamORM.Builders.Implementation
                 var root = new Extensions.DynamicNode();
                 item(root);
 
-                foreach (var set in root.Sets)
+                foreach (var set in Info(root).Sets)
                     AddValue(set.Key, RenderValue(set.Value));
             }
 

@@ -242,12 +242,13 @@ namespace DynamORM.Builders.Implementation
         }
 
         /// <summary>Renders a parsed node to SQL.</summary>
-        protected string Render(DynamicNode node)
+        protected string Render(DynamicNode dynamicNode)
         {
+            var node = Info(dynamicNode);
             switch (node.NodeType)
             {
                 case DynamicNodeType.Member:
-                    return (node.Parent.NodeType == DynamicNodeType.Root ? string.Empty : Render(node.Parent) + ".") + DecorateName(node.Name);
+                    return (Info(node.Parent).NodeType == DynamicNodeType.Root ? string.Empty : Render(node.Parent) + ".") + DecorateName(node.Name);
 
                 case DynamicNodeType.Method:
                     return RenderMethod(node);
@@ -270,9 +271,9 @@ namespace DynamORM.Builders.Implementation
             throw new NotSupportedException($"Operation {node.Operation} is not supported here.");
         }
 
-        private string RenderMethod(DynamicNode node)
+        private string RenderMethod(DynamicNodeInfo node)
         {
-            if (node.Parent.NodeType == DynamicNodeType.Root)
+            if (Info(node.Parent).NodeType == DynamicNodeType.Root)
                 return node.Name == "All" ? "*" : node.Name + "(" + string.Join(", ", node.Arguments.Select(RenderValue)) + ")";
 
             switch (node.Name)
@@ -286,10 +287,13 @@ namespace DynamORM.Builders.Implementation
             throw new NotSupportedException($"Method {node.Name} is not supported here.");
         }
 
+        /// <summary>Gets what a parser node recorded.</summary>
+        protected static DynamicNodeInfo Info(DynamicNode node) => DynamicNode.GetNodeInfo(node);
+
         /// <summary>Gets an alias given as a string or as a member of the root (<c>x.a</c>).</summary>
         protected static string AliasName(object alias)
         {
-            return alias is DynamicNode node ? node.Name : alias.ToString();
+            return alias is DynamicNode node ? Info(node).Name : alias.ToString();
         }
 
         private static readonly string[] CompareOperators = { "=", "<>", ">", ">=", "<", "<=" };

@@ -362,17 +362,17 @@ namespace DynamORM.Builders.Implementation
         /// <summary>Parses a table of From or Join: its name, owner, alias, NOLOCK hint, join kind and ON condition.</summary>
         private string ParseTable(Func<dynamic, dynamic> func, bool join)
         {
-            var node = Parse(func);
-            var methods = new List<DynamicNode>();
+            var node = Info(Parse(func));
+            var methods = new List<DynamicNodeInfo>();
 
             while (node.NodeType == DynamicNodeType.Method)
             {
                 methods.Insert(0, node);
-                node = node.Parent;
+                node = Info(node.Parent);
             }
 
             var names = new List<string>();
-            for (var member = node; member.NodeType == DynamicNodeType.Member; member = member.Parent)
+            for (var member = node; member.NodeType == DynamicNodeType.Member; member = Info(member.Parent))
                 names.Insert(0, member.Name);
 
             if (names.Count == 0 || node.NodeType != DynamicNodeType.Member)

@@ -11,40 +11,25 @@ namespace DynamORM.Builders.Extensions
     /// </summary>
     public class DynamicNode : DynamicObject
     {
+        // The node keeps its state in one private field: the runtime binder binds a member name
+        // such as x.Name to a real member of the node before it asks TryGetMember.
+        private readonly DynamicNodeInfo _info;
+
         /// <summary>Initializes a new root node.</summary>
         internal DynamicNode()
         {
-            NodeType = DynamicNodeType.Root;
-            Sets = new List<KeyValuePair<string, object>>();
+            _info = new DynamicNodeInfo(DynamicNodeType.Root, null, null, default, null, new List<KeyValuePair<string, object>>());
         }
 
         private DynamicNode(DynamicNodeType type, DynamicNode parent, string name, ExpressionType operation, object[] arguments)
         {
-            NodeType = type;
-            Parent = parent;
-            Name = name;
-            Operation = operation;
-            Arguments = arguments;
-            Sets = parent.Sets;
+            _info = new DynamicNodeInfo(type, parent, name, operation, arguments, parent._info.Sets);
         }
 
-        /// <summary>Gets the kind of this node.</summary>
-        internal DynamicNodeType NodeType { get; private set; }
-
-        /// <summary>Gets the node this one was made from (the left operand of an operation).</summary>
-        internal DynamicNode Parent { get; private set; }
-
-        /// <summary>Gets the member or method name.</summary>
-        internal string Name { get; private set; }
-
-        /// <summary>Gets the operation of a binary or unary node.</summary>
-        internal ExpressionType Operation { get; private set; }
-
-        /// <summary>Gets the method arguments, or the right operand of a binary node.</summary>
-        internal object[] Arguments { get; private set; }
-
-        /// <summary>Gets the member assignments recorded by the lambda, in order.</summary>
-        internal List<KeyValuePair<string, object>> Sets { get; private set; }
+        /// <summary>Gets what a node recorded.</summary>
+        /// <param name="node">The node.</param>
+        /// <returns>The recorded kind, name, operands and member assignments.</returns>
+        internal static DynamicNodeInfo GetNodeInfo(DynamicNode node) => node._info;
 
         /// <inheritdoc />
         public override bool TryGetMember(GetMemberBinder binder, out object result)
@@ -56,7 +41,7 @@ namespace DynamORM.Builders.Extensions
         /// <inheritdoc />
         public override bool TrySetMember(SetMemberBinder binder, object value)
         {
-            Sets.Add(new KeyValuePair<string, object>(binder.Name, value));
+            _info.Sets.Add(new KeyValuePair<string, object>(binder.Name, value));
             return true;
         }
 
@@ -115,5 +100,37 @@ namespace DynamORM.Builders.Extensions
         {
             return new DynamicNode(DynamicNodeType.Binary, left, null, operation, new[] { right });
         }
+    }
+
+    /// <summary>What a parser node recorded.</summary>
+    internal sealed class DynamicNodeInfo
+    {
+        public DynamicNodeInfo(DynamicNodeType nodeType, DynamicNode parent, string name, ExpressionType operation, object[] arguments, List<KeyValuePair<string, object>> sets)
+        {
+            NodeType = nodeType;
+            Parent = parent;
+            Name = name;
+            Operation = operation;
+            Arguments = arguments;
+            Sets = sets;
+        }
+
+        /// <summary>Gets the kind of the node.</summary>
+        public DynamicNodeType NodeType { get; private set; }
+
+        /// <summary>Gets the node this one was made from (the left operand of an operation).</summary>
+        public DynamicNode Parent { get; private set; }
+
+        /// <summary>Gets the member or method name.</summary>
+        public string Name { get; private set; }
+
+        /// <summary>Gets the operation of a binary or unary node.</summary>
+        public ExpressionType Operation { get; private set; }
+
+        /// <summary>Gets the method arguments, or the right operand of a binary node.</summary>
+        public object[] Arguments { get; private set; }
+
+        /// <summary>Gets the member assignments recorded by the lambda, in order.</summary>
+        public List<KeyValuePair<string, object>> Sets { get; private set; }
     }
 }
