@@ -46,7 +46,7 @@ namespace BackEnd.Tests
             var read = new List<string>();
             query.ExecuteDataReader(reader => { while (reader.Read()) read.Add(reader.GetString(0)); });
             Assert.Equal(new[] { "Bob", "Ann" }, read);
-            Assert.Matches("> @p0 .* > @p1 .*LIMIT @p2$", query.CommandText());
+            Assert.Matches(@"> @p0\).* > @p1 .*LIMIT @p2$", query.CommandText());
         }
 
         [Fact]
