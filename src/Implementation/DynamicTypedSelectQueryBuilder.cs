@@ -9,6 +9,7 @@ namespace DynamORM.Builders.Implementation
     {
         private readonly string _alias;
         private readonly List<KeyValuePair<Type, string>> _joined = new List<KeyValuePair<Type, string>>();
+        private readonly HashSet<int> _used = new HashSet<int>();
 
         /// <summary>Initializes a new instance of the <see cref="DynamicTypedSelectQueryBuilder{T}"/> class.</summary>
         /// <param name="database">Parent database.</param>
@@ -185,14 +186,19 @@ namespace DynamORM.Builders.Implementation
         public IDynamicTypedSelectQueryBuilder<T> OrderBySql<TJoin1, TJoin2, TJoin3, TJoin4>(Func<TypedTableContext<T>, TypedTableContext<TJoin1>, TypedTableContext<TJoin2>, TypedTableContext<TJoin3>, TypedTableContext<TJoin4>, TypedSqlOrderExpression> selector, params Func<TypedTableContext<T>, TypedTableContext<TJoin1>, TypedTableContext<TJoin2>, TypedTableContext<TJoin3>, TypedTableContext<TJoin4>, TypedSqlOrderExpression>[] selectors)
             => Each(selector, selectors, f => f(Context(), Context<TJoin1>(), Context<TJoin2>(), Context<TJoin3>(), Context<TJoin4>()), AddOrderBySqlSelector);
 
-        private TypedTableContext<T> Context() => new TypedTableContext<T>(_alias);
+        /// <summary>Gets the context of the base table; as the first argument of every callback, it starts a new set of joined contexts.</summary>
+        private TypedTableContext<T> Context()
+        {
+            _used.Clear();
+            return new TypedTableContext<T>(_alias);
+        }
 
-        /// <summary>Gets the context of the first joined table of a type.</summary>
+        /// <summary>Gets the context of the first joined table of a type that the callback has not got yet.</summary>
         private TypedTableContext<TJoin> Context<TJoin>()
         {
-            foreach (var item in _joined)
-                if (item.Key == typeof(TJoin))
-                    return new TypedTableContext<TJoin>(item.Value);
+            for (int i = 0; i < _joined.Count; i++)
+                if (_joined[i].Key == typeof(TJoin) && _used.Add(i))
+                    return new TypedTableContext<TJoin>(_joined[i].Value);
 
             throw new InvalidOperationException($"No table of type {typeof(TJoin).FullName} is joined to this query.");
         }
