@@ -110,6 +110,9 @@ namespace BackEnd.Tests
             Assert.Equal(1L, scope.Scalar());
             Assert.Equal("SELECT DISTINCT \"t1\".* FROM \"Users\" AS \"t1\" INNER JOIN \"Orders\" AS \"t2\" ON t2.\"UserId\" = t1.\"Id\"" +
                 " WHERE \"t2\".\"Total\" > @p0 AND \"t1\".\"Name\" <> @p1 ORDER BY \"t1\".\"Id\" LIMIT @p2", scope.CommandText());
+
+            scope.Dispose();
+            Assert.True(scope.IsDisposed);
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 namespace DynamORM.Enumerations
 {
     /// <summary>Kind of a node recorded by the lambda parser.</summary>
-    public enum DynamicNodeType
+    internal enum DynamicNodeType
     {
         /// <summary>The argument of the lambda.</summary>
         Root,

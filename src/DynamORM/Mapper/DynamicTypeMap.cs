@@ -45,7 +45,7 @@ namespace DynamORM.Mapper
         public Dictionary<string, string> PropertyMap { get; private set; }
 
         /// <summary>Gets the mapped properties by column name (case-insensitive).</summary>
-        public Dictionary<string, DynamicPropertyInvoker> ColumnsMap { get; private set; }
+        internal Dictionary<string, DynamicPropertyInvoker> ColumnsMap { get; private set; }
 
         /// <summary>Creates a new instance of the mapped type.</summary>
         /// <returns>New instance.</returns>

@@ -4,7 +4,7 @@ using DynamORM.Helpers;
 namespace DynamORM.Mapper.Implementation
 {
     /// <summary>Reads and writes one mapped property.</summary>
-    public class DynamicPropertyInvoker
+    internal class DynamicPropertyInvoker
     {
         /// <summary>Initializes a new instance of the <see cref="DynamicPropertyInvoker"/> class.</summary>
         /// <param name="property">Mapped property.</param>
