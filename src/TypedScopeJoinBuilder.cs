@@ -153,8 +153,8 @@ namespace DynamORM.Builders
     public sealed class TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, TRight> : TypedScopeJoinBuilderBase<TypedScopeJoinBuilder<T1, T2, T3, T4, T5, T6, TRight>>
     {
         /// <summary>
-        /// This is the largest arity: six scope contexts plus TRight, seven contexts in all, passed
-        /// as the leading arguments of a single Func.
+        /// Six scope contexts plus TRight, seven contexts in all, are passed as the leading
+        /// arguments of a single Func.
         /// </summary>
         internal Func<DynamORM.TypedSql.TypedTableContext<T1>, DynamORM.TypedSql.TypedTableContext<T2>, DynamORM.TypedSql.TypedTableContext<T3>, DynamORM.TypedSql.TypedTableContext<T4>, DynamORM.TypedSql.TypedTableContext<T5>, DynamORM.TypedSql.TypedTableContext<T6>, DynamORM.TypedSql.TypedTableContext<TRight>, DynamORM.TypedSql.TypedSqlPredicate>? OnSqlPredicate { get; private set; }
         internal string? OnRawCondition { get; private set; }

@@ -70,6 +70,7 @@ namespace BackEnd.Tests
             Assert.Equal(4, Id(db.From(x => x.Users).Where("Name", null)));
             Assert.Equal(4, Id(db.From(x => x.Users).Where(x => x.Name == null)));
             Assert.Equal(1, Id(db.From(x => x.Users).Where(x => x.Name == "Ann" || !(x.Id <= 3))));
+            Assert.Equal(3, Id(db.From(x => x.Users).Where(x => (x.Id + 1) * 2 / 4 - 1 == 1 & x.Name != "Bob")));
             Assert.Equal(3, Id(db.From(x => x.Users).Where(new { Name = "Cid" })));
             Assert.Equal(2, Id(db.From(x => x.Users).Where(new NameFilter { UserName = "Bob" }, true)));
             Assert.Equal(2, Id(db.From(x => x.dbo.Users.As("u")).Where("u.Id", 2)));
