@@ -28,7 +28,7 @@ namespace DynamORM.Mapper
                 var columnName = string.IsNullOrEmpty(column?.Name) ? property.Name : column.Name;
 
                 PropertyMap[property.Name] = columnName;
-                ColumnsMap[columnName] = new DynamicPropertyInvoker(property, columnName);
+                ColumnsMap[columnName] = new DynamicPropertyInvoker(property);
             }
         }
 
