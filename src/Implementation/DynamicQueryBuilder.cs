@@ -263,9 +263,7 @@ namespace DynamORM.Builders.Implementation
                     return Render(node.Parent) + " IS NOT NULL";
 
                 case DynamicNodeType.Binary when BinaryOperators.ContainsKey(node.Operation):
-                    var sql = Render(node.Parent) + " " + BinaryOperators[node.Operation] + " " + RenderValue(node.Arguments[0]);
-                    return node.Operation is ExpressionType.Equal or ExpressionType.NotEqual or ExpressionType.GreaterThan
-                        or ExpressionType.GreaterThanOrEqual or ExpressionType.LessThan or ExpressionType.LessThanOrEqual ? sql : "(" + sql + ")";
+                    return RenderBinary(node.Operation, Render(node.Parent), RenderValue(node.Arguments[0]));
             }
 
             throw new NotSupportedException($"Operation {node.Operation} is not supported here.");
@@ -296,12 +294,22 @@ namespace DynamORM.Builders.Implementation
             return alias is DynamicNode node ? Info(node).Name : alias.ToString();
         }
 
+        /// <summary>Renders a binary operation; all but comparisons are put in brackets.</summary>
+        protected static string RenderBinary(ExpressionType operation, string left, string right)
+        {
+            var sql = left + " " + BinaryOperators[operation] + " " + right;
+            return operation is ExpressionType.Equal or ExpressionType.NotEqual or ExpressionType.GreaterThan
+                or ExpressionType.GreaterThanOrEqual or ExpressionType.LessThan or ExpressionType.LessThanOrEqual ? sql : "(" + sql + ")";
+        }
+
         private static readonly string[] CompareOperators = { "=", "<>", ">", ">=", "<", "<=" };
 
-        private static readonly Dictionary<ExpressionType, string> BinaryOperators = new Dictionary<ExpressionType, string>
+        /// <summary>SQL operators of the binary operations of lambdas and expression trees.</summary>
+        protected static readonly Dictionary<ExpressionType, string> BinaryOperators = new Dictionary<ExpressionType, string>
         {
             { ExpressionType.Add, "+" },
             { ExpressionType.And, "AND" },
+            { ExpressionType.AndAlso, "AND" },
             { ExpressionType.Divide, "/" },
             { ExpressionType.Equal, "=" },
             { ExpressionType.GreaterThan, ">" },
@@ -311,6 +319,7 @@ namespace DynamORM.Builders.Implementation
             { ExpressionType.Multiply, "*" },
             { ExpressionType.NotEqual, "<>" },
             { ExpressionType.Or, "OR" },
+            { ExpressionType.OrElse, "OR" },
             { ExpressionType.Subtract, "-" },
         };
 

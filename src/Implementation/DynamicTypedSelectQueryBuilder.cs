@@ -258,7 +258,7 @@ namespace DynamORM.Builders.Implementation
                 case MemberExpression member when member.Expression is ParameterExpression parameter:
                     return ResolveColumn(parameter.Type, member.Member.Name, aliases[parameters.IndexOf(parameter)]);
 
-                case BinaryExpression binary when Operators.ContainsKey(binary.NodeType):
+                case BinaryExpression binary when BinaryOperators.ContainsKey(binary.NodeType):
                     var left = Translate(binary.Left, parameters, aliases);
                     var isNull = !UsesParameters(binary.Right) && Evaluate(binary.Right) == null;
 
@@ -268,8 +268,7 @@ namespace DynamORM.Builders.Implementation
                     if (isNull && binary.NodeType == ExpressionType.NotEqual)
                         return left + " IS NOT NULL";
 
-                    var sql = left + " " + Operators[binary.NodeType] + " " + Translate(binary.Right, parameters, aliases);
-                    return binary.NodeType is ExpressionType.AndAlso or ExpressionType.And or ExpressionType.OrElse or ExpressionType.Or ? "(" + sql + ")" : sql;
+                    return RenderBinary(binary.NodeType, left, Translate(binary.Right, parameters, aliases));
 
                 case MethodCallExpression call when call.Method.DeclaringType == typeof(TypedFluentExtensions):
                     var source = Translate(call.Arguments[0], parameters, aliases);
@@ -282,20 +281,6 @@ namespace DynamORM.Builders.Implementation
 
             return RenderValue(Evaluate(expression));
         }
-
-        private static readonly Dictionary<ExpressionType, string> Operators = new Dictionary<ExpressionType, string>
-        {
-            { ExpressionType.Equal, "=" },
-            { ExpressionType.NotEqual, "<>" },
-            { ExpressionType.GreaterThan, ">" },
-            { ExpressionType.GreaterThanOrEqual, ">=" },
-            { ExpressionType.LessThan, "<" },
-            { ExpressionType.LessThanOrEqual, "<=" },
-            { ExpressionType.AndAlso, "AND" },
-            { ExpressionType.And, "AND" },
-            { ExpressionType.OrElse, "OR" },
-            { ExpressionType.Or, "OR" },
-        };
 
         private static object Evaluate(Expression expression)
         {
