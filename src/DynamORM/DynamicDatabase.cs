@@ -193,9 +193,10 @@ namespace DynamORM
 
                     if ((Options & DynamicDatabaseOptions.DumpCommands) != 0)
                     {
-                        Debug.WriteLine(command.CommandText);
+                        // Trace writes to the same listeners as Debug, and is not compiled out of a release build.
+                        Trace.WriteLine(command.CommandText);
                         foreach (IDbDataParameter parameter in command.Parameters)
-                            Debug.WriteLine($"  {parameter.ParameterName} = {parameter.Value}");
+                            Trace.WriteLine($"  {parameter.ParameterName} = {parameter.Value}");
                     }
 
                     return run(command);

@@ -29,8 +29,15 @@ namespace DynamORM
         {
             var table = new DataTable(name);
 
+            // A name that stands twice gets a number, as Id and Id1, since a table holds each name once.
             for (int i = 0; i < reader.FieldCount; i++)
-                table.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
+            {
+                var column = reader.GetName(i);
+                for (var n = 1; table.Columns.Contains(column); n++)
+                    column = reader.GetName(i) + n;
+
+                table.Columns.Add(column, reader.GetFieldType(i));
+            }
 
             var values = new object[reader.FieldCount];
             while (reader.Read())
@@ -51,7 +58,10 @@ namespace DynamORM
                 yield return reader.RowToDynamic();
         }
 
-        /// <summary>Copies the current row of a reader into a dynamic object; DBNull becomes null.</summary>
+        /// <summary>
+        /// Copies the current row of a reader into a dynamic object; DBNull becomes null, and a name
+        /// that stands twice (a joined <c>SELECT *</c>) keeps its first column, from the first table.
+        /// </summary>
         /// <param name="reader">Reader positioned on a row.</param>
         /// <returns>Dynamic object with one member per column.</returns>
         public static ExpandoObject RowToDynamic(this IDataReader reader)
@@ -60,7 +70,8 @@ namespace DynamORM
             var members = (IDictionary<string, object>)result;
 
             for (int i = 0; i < reader.FieldCount; i++)
-                members[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+                if (!members.ContainsKey(reader.GetName(i)))
+                    members[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
 
             return result;
         }

@@ -259,6 +259,10 @@ namespace DynamORM.Builders.Implementation
                     return ResolveColumn(parameter.Type, member.Member.Name, aliases[parameters.IndexOf(parameter)]);
 
                 case BinaryExpression binary when BinaryOperators.ContainsKey(binary.NodeType):
+                    // null == x.Name is read as x.Name == null.
+                    if (binary.NodeType is ExpressionType.Equal or ExpressionType.NotEqual && !UsesParameters(binary.Left) && Evaluate(binary.Left) == null)
+                        binary = Expression.MakeBinary(binary.NodeType, binary.Right, binary.Left);
+
                     var left = Translate(binary.Left, parameters, aliases);
                     var isNull = !UsesParameters(binary.Right) && Evaluate(binary.Right) == null;
 

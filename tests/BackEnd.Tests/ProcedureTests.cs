@@ -101,7 +101,7 @@ namespace BackEnd.Tests
                     SELECT Id, Name FROM Users ORDER BY Id;
                     SELECT Total FROM Orders WHERE Total > MinTotal ORDER BY Total;
                     SELECT 'x' AS other, MAX(Total) AS top FROM Orders;
-                    SELECT Id, Total FROM Orders ORDER BY Id;
+                    SELECT Id, Total, UserId AS Id FROM Orders ORDER BY Orders.Id;
                     SELECT COUNT(*) INTO UserCount FROM Users;
                 END;
                 CREATE PROCEDURE sp_count(IN MinTotal DOUBLE, OUT MaxTotal DOUBLE)
@@ -128,7 +128,8 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { 15.0, 30.0 }, result.Totals);
             Assert.Equal(30.0, result.Top);
             Assert.Equal("orders", result.Orders.TableName);
-            Assert.Equal(new object[] { 1, 5.0, 2, 15.0, 3, 30.0 }, result.Orders.Rows.Cast<DataRow>().SelectMany(x => x.ItemArray));
+            Assert.Equal(new[] { "Id", "Total", "Id1" }, result.Orders.Columns.Cast<DataColumn>().Select(x => x.ColumnName));
+            Assert.Equal(new object[] { 1, 5.0, 1, 2, 15.0, 1, 3, 30.0, 2 }, result.Orders.Rows.Cast<DataRow>().SelectMany(x => x.ItemArray));
             Assert.Equal(3, result.UserCount);
         }
 

@@ -23,6 +23,9 @@ namespace BackEnd.Tests
                 .ToList();
 
             Assert.Equal(new[] { "2:Bob", "1:Ann" }, users.Select(x => $"{x.Id}:{x.UserName}"));
+
+            var bob = db.From<User>("u").Join<Order>((u, o) => o.UserId == u.Id, "o").Where(u => u.Id == 2).Execute<User>().Single();
+            Assert.Equal("2:Bob", $"{bob.Id}:{bob.UserName}");
         }
 
         [Fact]
@@ -41,6 +44,7 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { "Cid", "Ann" }, query.Execute().Select(x => (string)((dynamic)x).n));
 
             Assert.Equal(4L, db.From<User>().Where(u => u.UserName == null).Select(u => u.Id).Scalar());
+            Assert.Equal(4L, db.From<User>().Where(u => null == u.UserName).Select(u => u.Id).Scalar());
             Assert.Equal(1L, db.From<User>().Having(u => u.Id < 2).GroupBy(u => u.Id).Select(u => u.Id).Scalar());
             Assert.Throws<NotSupportedException>(() => db.From<User>().Where(u => u.UserName.StartsWith("A")));
         }
