@@ -34,17 +34,18 @@ namespace DynamORM.Builders.Implementation
             var paging = Paging;
             var sql = new StringBuilder("SELECT ");
 
-            if (_distinct)
-                sql.Append("DISTINCT ");
-
-            if (paging == DynamicDatabaseOptions.SupportTop && _limit != null)
-                sql.Append("TOP (").Append(_limit).Append(") ");
-
+            // FIRST and SKIP stand before DISTINCT, TOP after it.
             if (paging == DynamicDatabaseOptions.SupportFirstSkip && _limit != null)
                 sql.Append("FIRST ").Append(_limit).Append(' ');
 
             if (paging == DynamicDatabaseOptions.SupportFirstSkip && _offset != null)
                 sql.Append("SKIP ").Append(_offset).Append(' ');
+
+            if (_distinct)
+                sql.Append("DISTINCT ");
+
+            if (paging == DynamicDatabaseOptions.SupportTop && _limit != null)
+                sql.Append("TOP (").Append(_limit).Append(") ");
 
             sql.Append(_select.Count == 0 ? "*" : string.Join(", ", _select.Distinct()));
             sql.Append(" FROM ").Append(string.Join(", ", _from));

@@ -97,13 +97,13 @@ namespace BackEnd.Tests
         public void OptionsDecideTopSkipOwnerAndNoLock()
         {
             using var top = TestDatabase.Open(DynamicDatabaseOptions.SupportTop | DynamicDatabaseOptions.SupportSchema | DynamicDatabaseOptions.SupportNoLock);
-            Assert.Equal("SELECT TOP (@p0) * FROM \"dbo\".\"Users\" AS \"u\" WITH(NOLOCK) INNER JOIN \"Orders\" WITH(NOLOCK) ON \"Orders\".\"UserId\" = \"u\".\"Id\"",
-                top.From(x => x.dbo.Users.As(x.u).NoLock()).Join(x => x.Orders.NoLock().Inner().On(x.Orders.UserId == x.u.Id)).Top(1).CommandText());
+            Assert.Equal("SELECT DISTINCT TOP (@p0) * FROM \"dbo\".\"Users\" AS \"u\" WITH(NOLOCK) INNER JOIN \"Orders\" WITH(NOLOCK) ON \"Orders\".\"UserId\" = \"u\".\"Id\"",
+                top.From(x => x.dbo.Users.As(x.u).NoLock()).Join(x => x.Orders.NoLock().Inner().On(x.Orders.UserId == x.u.Id)).Top(1).Distinct().CommandText());
             Assert.Throws<NotSupportedException>(() => top.From(x => x.Users).Offset(1));
 
             using var firstSkip = TestDatabase.Open(DynamicDatabaseOptions.SupportFirstSkip);
-            Assert.Equal("SELECT FIRST @p0 SKIP @p1 * FROM \"Users\" AS \"u\" FULL OUTER JOIN \"Orders\" ON \"Orders\".\"UserId\" = \"u\".\"Id\"",
-                firstSkip.From(x => x.dbo.Users.As(x.u).NoLock()).Join(x => x.Orders.Type("FULL OUTER JOIN").On(x.Orders.UserId == x.u.Id)).Limit(1).Offset(2).CommandText());
+            Assert.Equal("SELECT FIRST @p0 SKIP @p1 DISTINCT * FROM \"Users\" AS \"u\" FULL OUTER JOIN \"Orders\" ON \"Orders\".\"UserId\" = \"u\".\"Id\"",
+                firstSkip.From(x => x.dbo.Users.As(x.u).NoLock()).Join(x => x.Orders.Type("FULL OUTER JOIN").On(x.Orders.UserId == x.u.Id)).Limit(1).Offset(2).Distinct().CommandText());
 
             using var none = TestDatabase.Open(DynamicDatabaseOptions.None);
             Assert.Throws<NotSupportedException>(() => none.From(x => x.Users).Limit(1));
