@@ -768,8 +768,8 @@ namespace DynamORM.Builders.Implementation
             if (joinSpecification is null)
                 throw new ArgumentException("Join specification cannot resolve to null.", nameof(specification));
 
-            // Default alias "t4" follows the table's position in the chain. This scope is the last
-            // one that offers Join, so a query built this way joins at most four tables.
+            // Default alias "t4" follows the table's position in the chain. The wider scopes offer
+            // Join in turn, up to sixteen tables.
             var joinAlias = string.IsNullOrEmpty(joinSpecification.Alias) ? "t4" : joinSpecification.Alias;
             var condition = joinSpecification.OnSqlPredicate is null
                 ? joinSpecification.OnRawCondition

@@ -21,6 +21,9 @@ namespace BackEnd.Tests
         [ProcedureResult(3, Name = "orders")]
         public DataTable Orders { get; set; }
 
+        [ProcedureResult(4)]
+        public byte[] Data { get; set; }
+
         public int UserCount { get; set; }
     }
 
@@ -102,6 +105,7 @@ namespace BackEnd.Tests
                     SELECT Total FROM Orders WHERE Total > MinTotal ORDER BY Total;
                     SELECT 'x' AS other, MAX(Total) AS top FROM Orders;
                     SELECT Id, Total, UserId AS Id FROM Orders ORDER BY Orders.Id;
+                    SELECT UNHEX('0102') AS data;
                     SELECT COUNT(*) INTO UserCount FROM Users;
                 END;
                 CREATE PROCEDURE sp_count(IN MinTotal DOUBLE, OUT MaxTotal DOUBLE)
@@ -130,6 +134,7 @@ namespace BackEnd.Tests
             Assert.Equal("orders", result.Orders.TableName);
             Assert.Equal(new[] { "Id", "Total", "Id1" }, result.Orders.Columns.Cast<DataColumn>().Select(x => x.ColumnName));
             Assert.Equal(new object[] { 1, 5.0, 1, 2, 15.0, 1, 3, 30.0, 2 }, result.Orders.Rows.Cast<DataRow>().SelectMany(x => x.ItemArray));
+            Assert.Equal(new byte[] { 1, 2 }, result.Data);
             Assert.Equal(3, result.UserCount);
         }
 

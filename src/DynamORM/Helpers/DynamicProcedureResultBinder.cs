@@ -261,13 +261,13 @@ namespace DynamORM.Helpers
                 if (elementType == typeof(object))
                     return reader.EnumerateReader().ToList();
 
-                if (elementType.IsValueType || elementType == typeof(string) || elementType == typeof(Guid))
+                if (elementType.IsValueType || elementType == typeof(string) || elementType == typeof(Guid) || elementType == typeof(byte[]))
                     return ReadSimpleList(propertyType, elementType, attr, reader);
 
                 return ReadComplexList(propertyType, elementType, reader);
             }
 
-            if (propertyType.IsValueType || propertyType == typeof(string) || propertyType == typeof(Guid))
+            if (propertyType.IsValueType || propertyType == typeof(string) || propertyType == typeof(Guid) || propertyType == typeof(byte[]))
                 return ReadSimpleValue(propertyType, attr, reader);
 
             return ReadComplexValue(propertyType, reader);
