@@ -32,7 +32,7 @@ namespace DynamORM.Builders.Implementation
         /// <inheritdoc />
         public IDynamicInsertQueryBuilder Values(Func<dynamic, dynamic> fn, params Func<dynamic, dynamic>[] func)
         {
-            foreach (var item in new[] { fn }.Concat(func ?? new Func<dynamic, dynamic>[0]))
+            foreach (var item in Prepend(fn, func))
             {
                 var root = new Extensions.DynamicNode();
                 item(root);

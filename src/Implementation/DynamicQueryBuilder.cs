@@ -218,6 +218,15 @@ namespace DynamORM.Builders.Implementation
                 .ToList();
         }
 
+        /// <summary>Gets the first lambda followed by the others.</summary>
+        protected static IEnumerable<T> Prepend<T>(T first, T[] others)
+        {
+            if (first == null)
+                throw new ArgumentNullException(nameof(first));
+
+            return new[] { first }.Concat(others ?? new T[0]);
+        }
+
         /// <summary>Calls a dynamic lambda with a new root node.</summary>
         protected static DynamicNode Parse(Delegate lambda)
         {

@@ -336,15 +336,6 @@ namespace DynamORM.Builders.Implementation
         /// <summary>Adds a rendered join.</summary>
         internal void AddJoin(string sql) => _joins.Add(sql);
 
-        /// <summary>Gets the first lambda followed by the others.</summary>
-        protected static IEnumerable<T> Prepend<T>(T first, T[] others)
-        {
-            if (first == null)
-                throw new ArgumentNullException(nameof(first));
-
-            return new[] { first }.Concat(others ?? new T[0]);
-        }
-
         private DynamicDatabaseOptions Paging
         {
             get
