@@ -239,7 +239,7 @@ namespace DynamORM.Builders.Implementation
         /// <returns>Returns itself for fluent API.</returns>
         public IDynamicSelectQueryBuilder Select(Func<dynamic, dynamic> fn, params Func<dynamic, dynamic>[] func)
         {
-            ((DynamicSelectQueryBuilder)Builder).Select(fn, func);
+            Builder.Select(fn, func);
             return this;
         }
 
@@ -287,7 +287,7 @@ namespace DynamORM.Builders.Implementation
         /// <returns>Returns itself for fluent API.</returns>
         public IDynamicSelectQueryBuilder GroupBy(Func<dynamic, dynamic> fn, params Func<dynamic, dynamic>[] func)
         {
-            ((DynamicSelectQueryBuilder)Builder).GroupBy(fn, func);
+            Builder.GroupBy(fn, func);
             return this;
         }
 
@@ -366,7 +366,7 @@ namespace DynamORM.Builders.Implementation
         /// <returns>Returns itself for fluent API.</returns>
         public IDynamicSelectQueryBuilder OrderBy(Func<dynamic, dynamic> fn, params Func<dynamic, dynamic>[] func)
         {
-            ((DynamicSelectQueryBuilder)Builder).OrderBy(fn, func);
+            Builder.OrderBy(fn, func);
             return this;
         }
 

@@ -172,14 +172,12 @@ namespace DynamORM.Builders.Implementation
             // Lookup order is exact name, then a case-insensitive match (first in enumeration
             // order wins), then the member name itself when nothing is mapped. Only the member
             // name is looked up, never the object it is read from.
-            var columnName = mapper.PropertyMap.TryGetValue(member.Member.Name) ??
+            return mapper.PropertyMap.TryGetValue(member.Member.Name) ??
                 mapper.PropertyMap
                     .Where(x => string.Equals(x.Key, member.Member.Name, StringComparison.OrdinalIgnoreCase))
                     .Select(x => x.Value)
                     .FirstOrDefault() ??
                 member.Member.Name;
-
-            return columnName;
         }
 
         /// <summary>Resolves column name with optional alias and decoration.</summary>

@@ -77,7 +77,7 @@ namespace DynamORM.Helpers
         internal static object BindPayload(Type resultType, string mainResultName, object mainResult, IDictionary<string, object> returnValues, object existing = null)
         {
             if (resultType == null)
-                return existing ?? ((IDictionary<string, object>)returnValues).ToDynamic();
+                return existing ?? returnValues.ToDynamic();
 
             Dictionary<string, object> payload = new Dictionary<string, object>();
 
@@ -96,9 +96,9 @@ namespace DynamORM.Helpers
 
             // The mapper fills the existing object when one is given, otherwise a fresh instance.
             if (map != null)
-                target = map.Map(((IDictionary<string, object>)payload).ToDynamic(), existing ?? map.Creator());
+                target = map.Map(payload.ToDynamic(), existing ?? map.Creator());
             else if (target == null)
-                target = ((IDictionary<string, object>)payload).ToDynamic();
+                target = payload.ToDynamic();
 
             // A dynamic fallback target is not an instance of resultType, so main-result members
             // are bound only on real result objects.
@@ -328,7 +328,7 @@ namespace DynamORM.Helpers
                     Guid guid;
                     // A value that does not parse as a Guid adds the default instead of throwing.
                     if (Guid.TryParse(value.ToString(), out guid))
-                        list.Add(elementType == typeof(Guid) ? (object)guid : guid);
+                        list.Add(guid);
                     else
                         list.Add(DynamicCast.GetDefaultValue(elementType));
                 }
@@ -340,9 +340,7 @@ namespace DynamORM.Helpers
                 }
                 else
                 {
-                    list.Add(targetElementType == elementType
-                        ? DynamicCast.CastObject(elementType, value)
-                        : DynamicCast.CastObject(targetElementType, value));
+                    list.Add(DynamicCast.CastObject(targetElementType, value));
                 }
             }
 
@@ -458,7 +456,7 @@ namespace DynamORM.Helpers
             {
                 Guid guid;
                 if (Guid.TryParse(value.ToString(), out guid))
-                    return targetType == typeof(Guid) ? (object)guid : guid;
+                    return guid;
 
                 return DynamicCast.GetDefaultValue(targetType);
             }
@@ -466,9 +464,7 @@ namespace DynamORM.Helpers
             if (underlyingType.IsEnum)
                 return Enum.ToObject(underlyingType, value);
 
-            return underlyingType == targetType
-                ? DynamicCast.CastObject(underlyingType, value)
-                : DynamicCast.CastObject(targetType, value);
+            return DynamicCast.CastObject(targetType, value);
         }
 
         private sealed class ResultMemberBinding
